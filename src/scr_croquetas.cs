@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class scr_croquetas : MonoBehaviour
+{
+    [System.NonSerialized]
+    public SpriteRenderer spriteRender_;
+
+
+    public Sprite sprite_q1;
+    public Sprite sprite_croq5;
+    public Sprite sprite_croq10;
+
+
+    private void Awake()
+    {
+        spriteRender_ = GetComponent<SpriteRenderer>();
+    }
+
+    /// <summary>
+    /// Only 1, 5 and 10 change the sprite; any other value keeps the current one.
+    /// </summary>
+    public void ChangeSprite(int _croq)
+    {
+        if (_croq == 1)
+        {
+            spriteRender_.sprite = sprite_q1;
+        }
+        else if (_croq == 5)
+        {
+            spriteRender_.sprite = sprite_croq5;
+        }
+        else if (_croq == 10)
+        {
+            spriteRender_.sprite = sprite_croq10;
+        }
+    }
+}

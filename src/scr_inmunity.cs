@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// Pickup that stays idle until Spawn: Start disables it, and Update only runs while it is enabled.
+/// </summary>
+public class scr_inmunity : MonoBehaviourP2
+{
+    public static scr_inmunity instance = null;
+    private void Start()
+    {
+        instance = this;
+        this.enabled = false;
+    }
+    private void Update()
+    {
+        transform.Translate(-MatchManager.SpeedGame * Time.deltaTime, 0, 0);
+
+        if (transform.position.x < -8)
+            DeSpawn();
+    }
+    public void DeSpawn()
+    {
+        // Parking far off screen keeps a disabled pickup out of view and away from lane colliders.
+        transform.position = new Vector3(-50, 50, 0);
+        this.enabled = false;
+    }
+    public Transform Spawn(Vector3 _pos, int _carril)
+    {
+        transform.position = _pos;
+        AMath.Scale2Carril(transform, _carril, Vector3.one);
+        // Lanes 0, 1 and any other value map to sorting layer 1, 2 or 3 and physics layer 11, 12
+        // or 13.
+        if (_carril == 0)
+        {
+            spriteRender.sortingLayerID = 1;
+            gameObject.layer = 11;
+        }
+        else if (_carril == 1)
+        {
+            spriteRender.sortingLayerID = 2;
+            gameObject.layer = 12;
+        }
+        else
+        {
+            spriteRender.sortingLayerID = 3;
+            gameObject.layer = 13;
+        }
+        this.enabled = true;
+        return transform;
+    }
+}
