@@ -266,6 +266,8 @@ public class scr_Character : MonoBehaviourP2
         AudioManager.SetMusicPitch(1);
         AudioManager.StopAllSounds_Loop();
         txt_croquetas.text = "0";
+        // The next run from the menu starts without Reset, so the hit points are restored here.
+        HitPoints = 3;
         MyCarril = 1;
         AMath.Scale2Carril(transform, MyCarril, ScaleOriginal);
         transform.position = new Vector3(this.transform.position.x, Carriles[MyCarril].position.y, 0);

@@ -279,6 +279,8 @@ public class scr_Menu : MonoBehaviour {
                                 // Unlike the game-over exit, this stops the character first
                                 // because the run is still going.
                                 personaje.StopDog ();
+                                // The next run starts the SpeedUp timer again.
+                                scr_timer.instance.Stop();
                                 personaje.Reset_ToRun ();
                                 go_botonesJuego.SetActive (false);
 

@@ -10,6 +10,15 @@ public class scr_croquetas : MonoBehaviour
     public Sprite sprite_croq5;
     public Sprite sprite_croq10;
 
+    /// <summary>
+    /// The values ChangeSprite takes: normal, wood and shiny treats.
+    /// </summary>
+    public static class TipoCroqueta
+    {
+        public const int NORMAL = 1;
+        public const int MADERA = 5;
+        public const int BRILLI = 10;
+    }
 
     private void Awake()
     {

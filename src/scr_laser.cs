@@ -26,7 +26,7 @@ public class scr_laser : MonoBehaviour {
                 // read afterwards from the same mover reference.
                 Singleton<PoolManager>.Instance.Despawn(_mover.list, _other.gameObject);
                 //spawnear aqui el jump destroy
-                scr_obj_Mover _new = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_JUMP_DESTROY, _mover.transform.position, Quaternion.identity).GetComponent<scr_obj_Mover>();
+                scr_obj_Mover _new = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_JUMPDESTROY, _mover.transform.position, Quaternion.identity).GetComponent<scr_obj_Mover>();
                 // The broken version takes the layer of the obstacle it replaces, and that
                 // resulting layer sets its lane scale, so it stays in the same lane.
                 int _new_layer = _new.UpdateLayerRecursiveInfinity(_mover.gameobject_.layer);
@@ -37,7 +37,7 @@ public class scr_laser : MonoBehaviour {
                 AudioManager.Play(snd_destroy);
                 Singleton<PoolManager>.Instance.Despawn(_mover.list, _other.gameObject);
                 //spawnear aqui el slide destroy
-                scr_obj_Mover _new = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_SLIDE_DESTROY, _mover.transform.position, Quaternion.identity).GetComponent<scr_obj_Mover>();
+                scr_obj_Mover _new = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_SLIDEDESTROY, _mover.transform.position, Quaternion.identity).GetComponent<scr_obj_Mover>();
                 // Same lane and layer copy as the jump case.
                 int _new_layer = _new.UpdateLayerRecursiveInfinity(_mover.gameobject_.layer);
                 AMath.Scale2Carril(_new.transform, _new_layer, Vector3.one);
@@ -47,7 +47,7 @@ public class scr_laser : MonoBehaviour {
                 AudioManager.Play(snd_destroy);
                 Singleton<PoolManager>.Instance.Despawn(_mover.list, _other.gameObject);
                 //spawnear aqui el jumpslide destroy
-                scr_obj_Mover _new = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_JUMPSLIDE_DESTROY, _mover.transform.position, Quaternion.identity).GetComponent<scr_obj_Mover>();
+                scr_obj_Mover _new = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_JUMPSLIDEDESTROY, _mover.transform.position, Quaternion.identity).GetComponent<scr_obj_Mover>();
                 // Same lane and layer copy as the jump case.
                 int _new_layer = _new.UpdateLayerRecursiveInfinity(_mover.gameobject_.layer);
                 AMath.Scale2Carril(_new.transform, _new_layer, Vector3.one);
