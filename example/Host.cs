@@ -71,7 +71,7 @@ public static class Host
             renderer.GetPropertyBlock(block);
             if (block.GetTexture("_MainTex") is Texture texture) line += " " + texture.name;
             if (particles != null) line += " (playing)";
-            if (go.GetComponent<Animator>() is Animator animator) line += " [" + animator.Describe() + "]";
+            if (go.GetComponent<Animator>() is Animator animator && animator.Describe() != "") line += " [" + animator.Describe() + "]";
             lines.Add(line);
         }
         return lines;
