@@ -52,11 +52,10 @@ public class scr_dogSombra : MonoBehaviour {
 
     public void ScaleByJump(float _time)
     {
-        // On the rise, scale is 1 - t. For example, t = 0 gives full size and 0.4 gives 60%.
+        // On the rise, scale is 1 - t. For example, t = 0 gives full size and 0.4 gives 60%. On the
+        // fall it is t, so the shadow grows back from 50% at the top to full size on landing.
         if (_time < 0.5f)
             _time = 1 - _time;
-        else
-            _time = 1 - _time - 0.5f;
         transform_.localScale = ActualScale*_time;
     }
 }
