@@ -246,6 +246,11 @@ public class RunJobsTests : GameTest
         Assert.Equal(3, Host.Look("Hit").Count(l => l.EndsWith("(playing)")));
         Host.Wait(2);
         Assert.Equal(-7.6f, mago.position.x);
+        Material glitch = Find("MagoAtlas512_12").GetComponent<Renderer>().sharedMaterial;
+        Assert.Equal(0f, glitch.GetFloat("_DispGlitchOn"));
+        Put(LISTAPOOL.OBSTACULO_JUMP, -2, 0, 1);
+        Host.Wait(2.5f);
+        Assert.Equal((-6.6f, 1f), (mago.position.x, glitch.GetFloat("_DispGlitchOn")));
         Put(LISTAPOOL.MURO, -2, .5f, 1);
         Host.Wait(.5f);
         Assert.Equal(4, Estado());

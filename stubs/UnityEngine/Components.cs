@@ -32,7 +32,6 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) { properties[nameID] = value; }
         public void SetColor(int nameID, Color value) { properties[nameID] = value; }
         public float GetFloat(string name) => properties.TryGetValue(Shader.PropertyToID(name), out object v) ? (float)v : 0;
-        public Color GetColor(string name) => properties.TryGetValue(Shader.PropertyToID(name), out object v) ? (Color)v : Color.white;
     }
 
     public class MaterialPropertyBlock
@@ -100,7 +99,6 @@ namespace UnityEngine
         public void ResetTrigger(int id) { values[id] = false; }
         public void Play(int stateNameHash, int layer) { state = stateNameHash; }
         public int GetInteger(string name) => values.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0;
-        public bool GetBool(string name) => values.TryGetValue(StringToHash(name), out object v) && v is bool b && b;
 
         /// <summary>The controller, the parameters and the state played, as one line.</summary>
         public string Describe() => string.Join(" ", new[] { runtimeAnimatorController?.name }
