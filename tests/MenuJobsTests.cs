@@ -72,6 +72,10 @@ public class MenuJobsTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Find("Button_Back"));
         Assert.True(loop.isPlaying);
+        GameObject hit = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.OBSTACULO_JUMP, new Vector3(-4, 2.1f, 0), Quaternion.identity);
+        hit.GetComponent<scr_obj_Mover>().UpdateLayerRecursive(0);
+        Host.Wait(.1f);
+        Assert.Equal(2, Get<int>(dog, "HitPoints"));
 
         GameObject wall = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(8, 0.3f, 0), Quaternion.identity);
         scr_pila.instance.Spawn(new Vector3(6, 0.3f, 0), 1);
@@ -86,6 +90,10 @@ public class MenuJobsTests : GameTest
         Assert.False(MatchManager.InGame);
         Assert.Equal(0.3f, dog.transform.position.y);
         Assert.Equal(9, dog.gameObject.layer);
+        Assert.Equal(3, Get<int>(dog, "HitPoints"));
+        Host.Tap("Button_Run");
+        Host.Wait(3.3f);
+        Assert.Equal(5.2f, MatchManager.SpeedGame, 3);
     }
 
     [Fact]
