@@ -13,17 +13,10 @@ public static class Host
             Engine.Frame(FrameTime);
     }
 
-    public static GameObject Find(string name)
-    {
-        foreach (GameObject go in Engine.Objects)
-            if (go.name == name && go.activeInHierarchy) return go;
-        return null;
-    }
-
     /// <summary>A touch that begins and ends on the centre of the active object of that name.</summary>
     public static void Tap(string name)
     {
-        GameObject go = Find(name);
+        GameObject go = GameObject.Find(name);
         if (go == null)
             System.Console.WriteLine("nothing named " + name);
         else

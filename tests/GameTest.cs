@@ -67,7 +67,7 @@ public abstract class GameTest : IDisposable
         return scr_Character.Instance;
     }
 
-    protected static GameObject Find(string name) => Host.Find(name);
+    protected static GameObject Find(string name) => GameObject.Find(name);
 
     protected static T Get<T>(object target, string field) =>
         (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
