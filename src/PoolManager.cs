@@ -187,7 +187,7 @@ public class PoolManager : Singleton<PoolManager>
 		string _namePrefab = _go.name.Remove(_go.name.Length-7) ;// Asi obtengo el nombre sin el (Clone)
 		int _id = _go.GetInstanceID();
 		for (int i = 0; i < Pool.Count; i++) {
-			if (Prefabs[i].name == _namePrefab) {
+			if (Prefabs[i] != null && Prefabs[i].name == _namePrefab) {
 				for (int j = 0; j < Pool[i].Count; j++) {
 					if (Pool[i][j].GetInstanceID() == _id) {
 						Pool[i][j].SetActive(false);
@@ -204,13 +204,17 @@ public class PoolManager : Singleton<PoolManager>
 	}
 	
 	/// <summary>
-	/// Objects are deactivated, not destroyed. With Pool null, Init must run again before any other
+	/// Objects are deactivated and destroyed. With Pool null, Init must run again before any other
 	/// call.
 	/// </summary>
 	public void CleanAndDestroy() {
 		ClearAll();
 		for (int i = 0; i < Pool.Count; i++) 
 		{
+			for (int j = 0; j < Pool[i].Count; j++)
+			{
+				Destroy(Pool[i][j]);
+			}
 			Pool[i].Clear();
 			Pool[i] = null;
 		}

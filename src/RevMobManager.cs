@@ -6,6 +6,7 @@ public class RevMobManager : MonoBehaviour, IRevMobListener
 
 	static readonly Dictionary<string, string> appIds = new Dictionary<string, string>();
 	private static RevMob revmob;
+	static RevMobManager instance;
 	static bool IsInGame = false;
 	static bool SesionStarted = false;
 	
@@ -40,6 +41,7 @@ public class RevMobManager : MonoBehaviour, IRevMobListener
 		{
 			revmob = RevMob.Start (appIds, this.gameObject.name);
 			IsInGame = true;
+			instance = this;
 			DontDestroyOnLoad(this.gameObject);
 			
 			// On iPhone the session counts as started at once. Elsewhere it waits for
@@ -57,6 +59,9 @@ public class RevMobManager : MonoBehaviour, IRevMobListener
 
 	void OnDestroy()
 	{
+		// Only the kept instance releases the shared ads; a copy that destroys itself leaves them.
+		if(instance != this)
+			return;
 		if(fullscreen != null){
 			fullscreen.Hide ();
 			fullscreen.Release ();

@@ -9,8 +9,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     private static object _lock = new object();
     private static T _instance;
     /// <summary>
-    /// This flag is static per closed type T, so once any instance of T is destroyed, Instance
-    /// returns null for the rest of the run.
+    /// This flag is static per closed type T, so once the application quits, Instance returns null
+    /// instead of creating a new one while the objects are destroyed.
     /// </summary>
     private static bool applicationIsQuitting = false;
 
@@ -53,7 +53,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

@@ -321,8 +321,10 @@ public class scr_Character : MonoBehaviourP2
             AudioManager.Play(snd_PowerUp);
             AudioManager.SetMusicPitch(2);
             IsInmortal = true;
-            // Immunity lasts 8 s. Sprites flip every 0.2 s until Desactivate_Inmortal cancels the
-            // blinking.
+            // Immunity lasts 8 s from the last pickup. Sprites flip every 0.2 s until
+            // Desactivate_Inmortal cancels the blinking.
+            CancelInvoke("Desactivate_Inmortal");
+            CancelInvoke("Parpadear");
             Invoke("Desactivate_Inmortal", 8);
             InvokeRepeating("Parpadear", 0, 0.2f);
             scr_inmunity.instance.DeSpawn();
@@ -446,6 +448,9 @@ public class scr_Character : MonoBehaviourP2
             go_rayo.SetActive(false);
         // Cancels every pending Invoke, so the ray would stay visible without the SetActive above.
         CancelInvoke();
+        // Desactivate_Inmortal was cancelled with the rest, so immunity ends here.
+        if (IsInmortal)
+            Desactivate_Inmortal();
         enabled = false;
         scr_Spawner.instance.Finish();
         scr_background.instance.enabled = true;

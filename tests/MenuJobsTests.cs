@@ -76,6 +76,9 @@ public class MenuJobsTests : GameTest
         hit.GetComponent<scr_obj_Mover>().UpdateLayerRecursive(0);
         Host.Wait(.1f);
         Assert.Equal(2, Get<int>(dog, "HitPoints"));
+        scr_inmunity.instance.Spawn(new Vector3(-3, 1.85f, 0), 0);
+        Host.Wait(.3f);
+        Assert.True(Get<bool>(dog, "IsInmortal"));
 
         GameObject wall = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(8, 0.3f, 0), Quaternion.identity);
         scr_pila.instance.Spawn(new Vector3(6, 0.3f, 0), 1);
@@ -91,6 +94,8 @@ public class MenuJobsTests : GameTest
         Assert.Equal(0.3f, dog.transform.position.y);
         Assert.Equal(9, dog.gameObject.layer);
         Assert.Equal(3, Get<int>(dog, "HitPoints"));
+        Assert.False(Get<bool>(dog, "IsInmortal"));
+        Assert.True(dog.spriteRender.enabled);
         Host.Tap("Button_Run");
         Host.Wait(3.3f);
         Assert.Equal(5.2f, MatchManager.SpeedGame, 3);
@@ -244,6 +249,11 @@ public class MenuJobsTests : GameTest
         Host.Wait(3.1f);
         Assert.DoesNotContain("session started", Output.ToString());
         Assert.Single(System.Array.FindAll(Engine.Objects, go => go.name == "RevMobManager"));
+        Host.Tap("Button_Run");
+        Output.GetStringBuilder().Clear();
+        Engine.Load(2);
+        Host.Wait(Host.FrameTime);
+        Assert.DoesNotContain("released", Output.ToString());
     }
 
     [Fact]

@@ -44,8 +44,11 @@ public class PoolRulesTests : GameTest
         pm.Init();
         pm.InitPool(LISTAPOOL.MURO, scr_Spawner.instance.Prefab_muro, 1);
         GameObject fresh = pm.Spawn(LISTAPOOL.MURO, Vector3.zero, Quaternion.identity);
-        Assert.Equal(4, Named("Muro(Clone)").Length);
+        Host.Wait(Host.FrameTime);
+        Assert.Single(Named("Muro(Clone)"));
         Assert.DoesNotContain(fresh, new[] { a, b, c });
+        pm.Despawn(fresh);
+        Assert.False(fresh.activeSelf);
 
         PoolOwnManagerE own = new PoolOwnManagerE();
         GameObject proto = new GameObject("Own");
@@ -396,5 +399,7 @@ public class HelperRulesTests : GameTest
         Assert.Equal(-1, MatchManager.Laser_use);
         PoolManager mine = new GameObject("mine").AddComponent<PoolManager>();
         Assert.Same(mine, Singleton<PoolManager>.Instance);
+        Engine.Load(3);
+        Assert.NotNull(Singleton<PoolManager>.Instance);
     }
 }
