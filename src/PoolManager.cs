@@ -103,7 +103,7 @@ public class PoolManager : Singleton<PoolManager>
 	/// </summary>
 	GameObject Expand(LISTAPOOL _lista){
 		
-		GameObject _go = Instantiate(Prefabs[(byte)_lista]) as GameObject;
+		GameObject _go = Instantiate(Prefabs[(byte)_lista]);
 		Pool [(byte)_lista].Add (_go);
 		_go.transform.parent = transform_;
 		return _go;

@@ -17,7 +17,7 @@ public class PoolOwnManagerE
 			Pool = new List<GameObject>();
 
 			for(int i=0;i<_PoolSize;i++){
-				GameObject _newGameObject = GameObject.Instantiate(_gameObject) as GameObject;
+				GameObject _newGameObject = GameObject.Instantiate(_gameObject);
 				_newGameObject.name = _gameObject.name+"_clone_"+i;
 				Pool.Add(_newGameObject);
 				// Sent before deactivating, because Unity does not deliver SendMessage to inactive
@@ -42,7 +42,7 @@ public class PoolOwnManagerE
 				return Pool[i];
 			}
 		}
-		GameObject _newGameObject = GameObject.Instantiate(gameObejct_) as GameObject;
+		GameObject _newGameObject = GameObject.Instantiate(gameObejct_);
 		_newGameObject.name = gameObejct_.name+"_clone_"+Pool.Count;
 		_newGameObject.transform.position = _postiion;
 		_newGameObject.transform.rotation = gameObejct_.transform.rotation;

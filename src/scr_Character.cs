@@ -103,7 +103,7 @@ public class scr_Character : MonoBehaviourP2
         minDist = Screen.height * 0.08f;
 
         //Creo el objeto rayo
-        go_rayo = Instantiate(MatchManager.Dog_Prefab_laser, MatchManager.Dog_Prefab_laser.transform.position, Quaternion.identity) as GameObject;
+        go_rayo = Instantiate(MatchManager.Dog_Prefab_laser, MatchManager.Dog_Prefab_laser.transform.position, Quaternion.identity);
         go_rayo.name = "Laser";
         go_rayo.layer = 4;
         // Parented so the laser follows lane changes and jumps.
@@ -120,12 +120,12 @@ public class scr_Character : MonoBehaviourP2
         go_rayo.AddComponent<scr_laser>();
 
         //VFX
-        Trans_teleport = ((GameObject)Instantiate(Prefab_Teleport, Vector3.zero, Quaternion.identity)).transform;
+        Trans_teleport = Instantiate(Prefab_Teleport, Vector3.zero, Quaternion.identity).transform;
         Part_teleport = Trans_teleport.GetComponent<ParticleSystem>();
         // The effects are created once and reused: stopped now, then moved and replayed on each
         // lane change or hit.
         Part_teleport.Stop();
-        Trans_hit = ((GameObject)Instantiate(Prefab_hit, Vector3.zero, Quaternion.identity)).transform;
+        Trans_hit = Instantiate(Prefab_hit, Vector3.zero, Quaternion.identity).transform;
         Part_hit1 = Trans_hit.GetChild(0).GetComponent<ParticleSystem>();
         // The same sorting layer ID that UpdateYPos gives sprites in lane 2.
         Part_hit1.GetComponent<Renderer>().sortingLayerID = 3;
