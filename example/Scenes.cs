@@ -47,7 +47,7 @@ public static class Scenes
     static GameObject Button(string name, float x, float y, Transform parent)
     {
         GameObject go = Sprite(name, x, y, 1.5f, 1.5f, parent);
-        go.layer = 5;
+        go.layer = k.Layers.UI;
         go.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
         return go;
     }
@@ -195,7 +195,7 @@ public static class Scenes
 
         // The character
         GameObject dog = Sprite("Dog", -4.7f, LaneY[1], 1.6f, 1.6f);
-        dog.layer = 9;
+        dog.layer = LayerGame.Layer_Dog2;
         dog.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 2);
         dog.AddComponent<Rigidbody2D>().isKinematic = true;
         dog.AddComponent<Animator>();

@@ -105,7 +105,7 @@ public class scr_Character : MonoBehaviourP2
         //Creo el objeto rayo
         go_rayo = Instantiate(MatchManager.Dog_Prefab_laser, MatchManager.Dog_Prefab_laser.transform.position, Quaternion.identity);
         go_rayo.name = "Laser";
-        go_rayo.layer = 4;
+        go_rayo.layer = LayerGame.Layer_laser;
         // Parented so the laser follows lane changes and jumps.
         go_rayo.transform.parent = transform;
         BoxCollider2D boxrayo = go_rayo.AddComponent<BoxCollider2D>();
@@ -128,13 +128,13 @@ public class scr_Character : MonoBehaviourP2
         Trans_hit = Instantiate(Prefab_hit, Vector3.zero, Quaternion.identity).transform;
         Part_hit1 = Trans_hit.GetChild(0).GetComponent<ParticleSystem>();
         // The same sorting layer ID that UpdateYPos gives sprites in lane 2.
-        Part_hit1.GetComponent<Renderer>().sortingLayerID = 3;
+        Part_hit1.GetComponent<Renderer>().sortingLayerID = LayerGame.Ord_Carril3;
         Part_hit1.Stop();
         Part_hit2 = Trans_hit.GetChild(1).GetComponent<ParticleSystem>();
-        Part_hit2.GetComponent<Renderer>().sortingLayerID = 3;
+        Part_hit2.GetComponent<Renderer>().sortingLayerID = LayerGame.Ord_Carril3;
         Part_hit2.Stop();
         Part_hit3 = Trans_hit.GetChild(2).GetComponent<ParticleSystem>();
-        Part_hit3.GetComponent<Renderer>().sortingLayerID = 3;
+        Part_hit3.GetComponent<Renderer>().sortingLayerID = LayerGame.Ord_Carril3;
         Part_hit3.Stop();
     }
 
@@ -278,9 +278,9 @@ public class scr_Character : MonoBehaviourP2
         scr_mago.intance.UpdateCarrilForced(MyCarril);
         scr_dogSombra.Instance.ActualizarPosicion(MyCarril);
         for (int i = 0; i < hijosSprite.Length; i++)
-            hijosSprite[i].sortingLayerID = 2;
+            hijosSprite[i].sortingLayerID = LayerGame.Ord_Carril2;
         // Must match the lane-1 values in UpdateYPos, or collisions and draw order will be wrong.
-        gameObject.layer = 9;
+        gameObject.layer = LayerGame.Layer_Dog2;
     }
 
     /// <summary>
@@ -568,20 +568,20 @@ public class scr_Character : MonoBehaviourP2
         if (MyCarril == 0)
         {
             for (int i = 0; i < hijosSprite.Length; i++)
-                hijosSprite[i].sortingLayerID = 1;
-            gameObject.layer = 8;
+                hijosSprite[i].sortingLayerID = LayerGame.Ord_Carril1;
+            gameObject.layer = LayerGame.Layer_Dog1;
         }
         else if (MyCarril == 1)
         {
             for (int i = 0; i < hijosSprite.Length; i++)
-                hijosSprite[i].sortingLayerID = 2;
-            gameObject.layer = 9;
+                hijosSprite[i].sortingLayerID = LayerGame.Ord_Carril2;
+            gameObject.layer = LayerGame.Layer_Dog2;
         }
         else
         {
             for (int i = 0; i < hijosSprite.Length; i++)
-                hijosSprite[i].sortingLayerID = 3;
-            gameObject.layer = 10;
+                hijosSprite[i].sortingLayerID = LayerGame.Ord_Carril3;
+            gameObject.layer = LayerGame.Layer_Dog3;
         }
 
         scr_mago.intance.UpdateCarril(MyCarril);

@@ -28,11 +28,11 @@ public class scr_dogSombra : MonoBehaviour {
         transform_.position = new Vector3(PosX, GetPosY(_layer), 0);
         // Sorting layer IDs per lane match those used by scr_Character.UpdateYPos.
         if (_layer == 0)
-            spriteRender_.sortingLayerID = 1;
+            spriteRender_.sortingLayerID = LayerGame.Ord_Carril1;
         else if (_layer == 1)
-            spriteRender_.sortingLayerID = 2;
+            spriteRender_.sortingLayerID = LayerGame.Ord_Carril2;
         else
-            spriteRender_.sortingLayerID = 3;
+            spriteRender_.sortingLayerID = LayerGame.Ord_Carril3;
 
         AMath.Scale2Carril(transform_, _layer, Vector3.one);
         // Lane scale is saved here so jump shrinking is relative to the current lane.

@@ -149,11 +149,11 @@ public class scr_mago : MonoBehaviourP2
         material.SetColor(id_Color, Color.white);
 
         // Lane 0 or any unknown lane uses sorting layer 1.
-        int _layer = 1;
+        int _layer = LayerGame.Ord_Carril1;
         if (_carril == 1)
-            _layer = 2;
+            _layer = LayerGame.Ord_Carril2;
         else if (_carril == 2)
-            _layer = 3;
+            _layer = LayerGame.Ord_Carril3;
 
         for (int i = 0; i < hijosSprite.Length; i++)
             hijosSprite[i].sortingLayerID = _layer;
@@ -163,11 +163,11 @@ public class scr_mago : MonoBehaviourP2
         transform.position = new Vector3(transform.position.x, PosYInCarril(_carril), transform.position.z);
         AMath.Scale2Carril(transform, _carril, Vector3.one);
 
-        int _layer = 1;
+        int _layer = LayerGame.Ord_Carril1;
         if (_carril == 1)
-            _layer = 2;
+            _layer = LayerGame.Ord_Carril2;
         else if (_carril == 2)
-            _layer = 3;
+            _layer = LayerGame.Ord_Carril3;
 
         for (int i = 0; i < hijosSprite.Length; i++)
             hijosSprite[i].sortingLayerID = _layer;

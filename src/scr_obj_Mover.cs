@@ -50,18 +50,18 @@ public class scr_obj_Mover : MonoBehaviour
     {
         if (_layer == 0)
         {
-            gameobject_.layer = 11;
-            spriteRender_.sortingLayerID = 1;
+            gameobject_.layer = LayerGame.Layer_Objeto1;
+            spriteRender_.sortingLayerID = LayerGame.Ord_Carril1;
         }
         else   if (_layer == 1)
         {
-            gameobject_.layer = 12;
-            spriteRender_.sortingLayerID = 2;
+            gameobject_.layer = LayerGame.Layer_Objeto2;
+            spriteRender_.sortingLayerID = LayerGame.Ord_Carril2;
         }
         else
         {
-            gameobject_.layer = 13;
-            spriteRender_.sortingLayerID = 3;
+            gameobject_.layer = LayerGame.Layer_Objeto3;
+            spriteRender_.sortingLayerID = LayerGame.Ord_Carril3;
         }
         if (hijo.gameobject == null)
             return;
@@ -77,26 +77,26 @@ public class scr_obj_Mover : MonoBehaviour
         int id_carril;
         int id_sorting = 0;
 
-        if (_layer == 11)
+        if (_layer == LayerGame.Layer_Objeto1)
         {
-            gameobject_.layer = 11;
+            gameobject_.layer = LayerGame.Layer_Objeto1;
             // The root's sorting layer changes only for OBSTACULO_SLIDEDESTROY.
-            if (list == LISTAPOOL.OBSTACULO_SLIDEDESTROY) spriteRender_.sortingLayerID = 1;
-            id_sorting = 1;
+            if (list == LISTAPOOL.OBSTACULO_SLIDEDESTROY) spriteRender_.sortingLayerID = LayerGame.Ord_Carril1;
+            id_sorting = LayerGame.Ord_Carril1;
             id_carril = 0;
         }
-        else if (_layer == 12)
+        else if (_layer == LayerGame.Layer_Objeto2)
         {
-            gameobject_.layer = 12;
-            if (list == LISTAPOOL.OBSTACULO_SLIDEDESTROY) spriteRender_.sortingLayerID = 2;
-            id_sorting = 2;
+            gameobject_.layer = LayerGame.Layer_Objeto2;
+            if (list == LISTAPOOL.OBSTACULO_SLIDEDESTROY) spriteRender_.sortingLayerID = LayerGame.Ord_Carril2;
+            id_sorting = LayerGame.Ord_Carril2;
             id_carril = 1;
         }
         else
         {
-            gameobject_.layer = 13;
-            if (list == LISTAPOOL.OBSTACULO_SLIDEDESTROY) spriteRender_.sortingLayerID = 3;
-            id_sorting = 3;
+            gameobject_.layer = LayerGame.Layer_Objeto3;
+            if (list == LISTAPOOL.OBSTACULO_SLIDEDESTROY) spriteRender_.sortingLayerID = LayerGame.Ord_Carril3;
+            id_sorting = LayerGame.Ord_Carril3;
             id_carril = 2;
         }
 

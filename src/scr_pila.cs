@@ -32,18 +32,18 @@ public class scr_pila : MonoBehaviourP2
         // or 13.
         if (_carril == 0)
         {
-            spriteRender.sortingLayerID = 1;
-            gameObject.layer = 11;
+            spriteRender.sortingLayerID = LayerGame.Ord_Carril1;
+            gameObject.layer = LayerGame.Layer_Objeto1;
         }
         else if (_carril == 1)
         {
-            spriteRender.sortingLayerID = 2;
-            gameObject.layer = 12;
+            spriteRender.sortingLayerID = LayerGame.Ord_Carril2;
+            gameObject.layer = LayerGame.Layer_Objeto2;
         }
         else
         {
-            spriteRender.sortingLayerID = 3;
-            gameObject.layer = 13;
+            spriteRender.sortingLayerID = LayerGame.Ord_Carril3;
+            gameObject.layer = LayerGame.Layer_Objeto3;
         }
         this.enabled = true;
         return transform;
