@@ -477,7 +477,7 @@ public class scr_Character : MonoBehaviourP2
         animator.SetInteger(aid_estado, 4);
         menu.Change_GameOver();
         // Remaining laser charges are stored so they carry over to the next run.
-        PlayerPrefs.SetInt("k_lasermunicion", MatchManager.Laser_use);
+        PlayerPrefs.SetInt(SaveKeys.KEY_lasermunicion, MatchManager.Laser_use);
     }
 
 

@@ -15,7 +15,7 @@ public class scr_LoaderScene : MonoBehaviour {
 
         // A default of 24 means nothing is equipped on the back; only values 0 to 23 index the
         // back atlas array.
-        int i = PlayerPrefs.GetInt("k_back_equip", 24);
+        int i = PlayerPrefs.GetInt(SaveKeys.KEY_back_equip, 24);
         MatchManager.Dog_back = i;
         if (i < 24)
         {
@@ -25,7 +25,7 @@ public class scr_LoaderScene : MonoBehaviour {
         {
             MatchManager.Dog_Atlas_Back = null;
         }
-        i = PlayerPrefs.GetInt("k_hat_equip", 0);
+        i = PlayerPrefs.GetInt(SaveKeys.KEY_hat_equip, 0);
         MatchManager.Dog_hat = i;
         // Hats and medals use 10 as the "none" cutoff, but their defaults are 0, so the first item
         // is equipped when nothing is saved.
@@ -37,7 +37,7 @@ public class scr_LoaderScene : MonoBehaviour {
         {
             MatchManager.Dog_Atlas_Hat = null;
         }
-        i = PlayerPrefs.GetInt("k_medal_equip", 0);
+        i = PlayerPrefs.GetInt(SaveKeys.KEY_medal_equip, 0);
         MatchManager.Dog_medal = i;
         if (i < 10)
         {
@@ -49,11 +49,11 @@ public class scr_LoaderScene : MonoBehaviour {
         }
         // This value indexes the laser array with no range check, so it must stay below the length
         // of Prefab_Lasers.
-        i = PlayerPrefs.GetInt("K_laser_equip", 0);
+        i = PlayerPrefs.GetInt(SaveKeys.KEY_laser_equip, 0);
         MatchManager.Dog_Prefab_laser = Prefab_Lasers[i];
-        MatchManager.Laser_use = PlayerPrefs.GetInt("k_lasermunicion");
-        MatchManager.Money = PlayerPrefs.GetInt("k_money");
-        i = PlayerPrefs.GetInt("k_animatorcontroller",0);
+        MatchManager.Laser_use = PlayerPrefs.GetInt(SaveKeys.KEY_lasermunicion);
+        MatchManager.Money = PlayerPrefs.GetInt(SaveKeys.KEY_money);
+        i = PlayerPrefs.GetInt(SaveKeys.KEY_animatorcontroller,0);
         // A saved value of 0 keeps the current controller; values are stored one-based, so a value
         // of 3 selects AnimatorControllers[2].
         if (i > 0)

@@ -448,7 +448,7 @@ public class scr_Menu : MonoBehaviour {
 		// Coins picked up this round are added to the saved total; MatchManager.Croquetas is not
 		// reset here.
 		MatchManager.Money += MatchManager.Croquetas;
-		PlayerPrefs.SetInt ("k_money", MatchManager.Money);
+		PlayerPrefs.SetInt (SaveKeys.KEY_money, MatchManager.Money);
         RevMobManager.Banner_Show();
 	}
 

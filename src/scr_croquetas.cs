@@ -30,15 +30,15 @@ public class scr_croquetas : MonoBehaviour
     /// </summary>
     public void ChangeSprite(int _croq)
     {
-        if (_croq == 1)
+        if (_croq == TipoCroqueta.NORMAL)
         {
             spriteRender_.sprite = sprite_q1;
         }
-        else if (_croq == 5)
+        else if (_croq == TipoCroqueta.MADERA)
         {
             spriteRender_.sprite = sprite_croq5;
         }
-        else if (_croq == 10)
+        else if (_croq == TipoCroqueta.BRILLI)
         {
             spriteRender_.sprite = sprite_croq10;
         }
