@@ -6,42 +6,42 @@ using UnityEngine;
 /// </summary>
 public static class ButtonsEffects
 {
-    private static Transform trasform_;
+    private static Transform transform_;
     private static Vector3 original_scale;
-    public static void Effect_Down_Des(Transform _trasnform)
+    public static void Effect_Down_Des(Transform _transform)
     {
-        trasform_ = _trasnform;
-        original_scale = trasform_.localScale;
+        transform_ = _transform;
+        original_scale = transform_.localScale;
         // The saved scale is restored on release rather than divided back, so repeated presses do
         // not drift.
-        trasform_.localScale = original_scale * .85f;
+        transform_.localScale = original_scale * .85f;
     }
 
     public static void Effect_Up_Des()
     {
         // Up_Des and Up_Inc share the slot, so either one restores the last pressed transform.
-        if (trasform_ != null)
+        if (transform_ != null)
         {
-            trasform_.localScale = original_scale;
-            trasform_ = null;
+            transform_.localScale = original_scale;
+            transform_ = null;
         }
     }
 
-    public static void Effect_Down_Inc(Transform _trasnform)
+    public static void Effect_Down_Inc(Transform _transform)
     {
         // Restores a button that is still pressed before taking the new one.
-        if (trasform_ != null) trasform_.localScale = original_scale;
-        trasform_ = _trasnform;
-        original_scale = trasform_.localScale;
-        trasform_.localScale = original_scale * 1.15f;
+        if (transform_ != null) transform_.localScale = original_scale;
+        transform_ = _transform;
+        original_scale = transform_.localScale;
+        transform_.localScale = original_scale * 1.15f;
     }
 
     public static void Effect_Up_Inc()
     {
-        if (trasform_ != null)
+        if (transform_ != null)
         {
-            trasform_.localScale = original_scale;
-            trasform_ = null;
+            transform_.localScale = original_scale;
+            transform_ = null;
         }
     }
 

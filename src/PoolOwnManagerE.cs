@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class PoolOwnManagerE 
 {
 	List<GameObject> Pool;
-	GameObject gameObejct_;
+	GameObject gameObject_;
 
 	public PoolOwnManagerE()
 	{}  
@@ -25,7 +25,7 @@ public class PoolOwnManagerE
 				_newGameObject.SendMessage("Recibir_Instance",this);
 				_newGameObject.SetActive(false);
 			}
-			gameObejct_ = _gameObject;
+			gameObject_ = _gameObject;
 		}
 	}
 	
@@ -33,19 +33,19 @@ public class PoolOwnManagerE
 	/// Needs InicializarPool first. Copies take the prefab's rotation. A new copy is named by the
 	/// current count, so the fourth is "_clone_3".
 	/// </summary>
-	public GameObject Instantiate(Vector3 _postiion){
+	public GameObject Instantiate(Vector3 _position){
 		for(int i=0; i<Pool.Count; i++){
 			if(!Pool[i].activeSelf){
 				Pool[i].SetActive(true);
-				Pool[i].transform.position = _postiion;
-				Pool[i].transform.rotation = gameObejct_.transform.rotation;
+				Pool[i].transform.position = _position;
+				Pool[i].transform.rotation = gameObject_.transform.rotation;
 				return Pool[i];
 			}
 		}
-		GameObject _newGameObject = GameObject.Instantiate(gameObejct_);
-		_newGameObject.name = gameObejct_.name+"_clone_"+Pool.Count;
-		_newGameObject.transform.position = _postiion;
-		_newGameObject.transform.rotation = gameObejct_.transform.rotation;
+		GameObject _newGameObject = GameObject.Instantiate(gameObject_);
+		_newGameObject.name = gameObject_.name+"_clone_"+Pool.Count;
+		_newGameObject.transform.position = _position;
+		_newGameObject.transform.rotation = gameObject_.transform.rotation;
 		_newGameObject.SendMessage("Recibir_Instance",this);
 		Pool.Add(_newGameObject);
 

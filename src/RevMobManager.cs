@@ -123,7 +123,7 @@ public class RevMobManager : MonoBehaviour, IRevMobListener
 	}
 
 	/// <summary>
-	/// Creates a banner only when none exists, so changing position needs Banner_Realease first.
+	/// Creates a banner only when none exists, so changing position needs Banner_Release first.
 	/// </summary>
 	public static void Banner_Cache(RevMob.Position _pos = RevMob.Position.BOTTOM) {
 		if (banner == null) {
@@ -154,7 +154,7 @@ public class RevMobManager : MonoBehaviour, IRevMobListener
 		banner.Hide ();
 	}
 	
-	public static void Banner_Realease(){
+	public static void Banner_Release(){
 		if(SesionStarted && banner != null) {
 		banner.Release();
 		banner = null;

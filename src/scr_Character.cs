@@ -275,7 +275,7 @@ public class scr_Character : MonoBehaviourP2
         animator.SetInteger(aid_estado, 0);
         estado = ESTADO.RUNNING;
 
-        scr_mago.intance.UpdateCarrilForced(MyCarril);
+        scr_mago.instance.UpdateCarrilForced(MyCarril);
         scr_dogSombra.Instance.ActualizarPosicion(MyCarril);
         for (int i = 0; i < hijosSprite.Length; i++)
             hijosSprite[i].sortingLayerID = LayerGame.Ord_Carril2;
@@ -294,8 +294,8 @@ public class scr_Character : MonoBehaviourP2
         animator.ResetTrigger(aid_Damage);
         animator.SetInteger(aid_estado, 0);
         HitPoints = 3;
-        scr_mago.intance.RecibirHitPoints(HitPoints);
-        scr_mago.intance.ResetAnim();
+        scr_mago.instance.RecibirHitPoints(HitPoints);
+        scr_mago.instance.ResetAnim();
         Change_to_Running();
         sr_but_jump.color = Color.white;
         sr_but_slide.color = Color.white;
@@ -312,7 +312,7 @@ public class scr_Character : MonoBehaviourP2
             if (HitPoints < 3)
             {
                 HitPoints++;
-                scr_mago.intance.RecibirHitPoints(HitPoints);
+                scr_mago.instance.RecibirHitPoints(HitPoints);
             }
             scr_hitextra.instance.DeSpawn();
         }
@@ -430,7 +430,7 @@ public class scr_Character : MonoBehaviourP2
             Death();
         else
         {
-            scr_mago.intance.RecibirHitPoints(HitPoints);
+            scr_mago.instance.RecibirHitPoints(HitPoints);
             Trans_hit.position = transform.position;
             Part_hit1.Play();
             Part_hit2.Play();
@@ -469,7 +469,7 @@ public class scr_Character : MonoBehaviourP2
             AudioManager.PlaySound_Loop(snd_CatLose);
         if (estado == ESTADO.ATTACKING)
             go_rayo.SetActive(false);
-        scr_mago.intance.RecibirHitPoints(0);
+        scr_mago.instance.RecibirHitPoints(0);
         CancelInvoke();
         enabled = false;
         scr_Spawner.instance.Finish();
@@ -584,7 +584,7 @@ public class scr_Character : MonoBehaviourP2
             gameObject.layer = LayerGame.Layer_Dog3;
         }
 
-        scr_mago.intance.UpdateCarril(MyCarril);
+        scr_mago.instance.UpdateCarril(MyCarril);
         scr_dogSombra.Instance.ActualizarPosicion(MyCarril);
     }
 

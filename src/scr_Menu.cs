@@ -158,7 +158,7 @@ public class scr_Menu : MonoBehaviour {
                             if (MatchManager.Rev_BanIsCached)
                             {
                                 RevMobManager.Banner_Hide();
-                                RevMobManager.Banner_Realease();
+                                RevMobManager.Banner_Release();
                                 MatchManager.Rev_BanIsCached = false;
                             }
                             SceneManager.LoadScene(3);
@@ -170,7 +170,7 @@ public class scr_Menu : MonoBehaviour {
                             if (MatchManager.Rev_BanIsCached)
                             {
                                 RevMobManager.Banner_Hide();
-                                RevMobManager.Banner_Realease();
+                                RevMobManager.Banner_Release();
                                 MatchManager.Rev_BanIsCached = false;
                             }
                             Application.Quit();
@@ -215,7 +215,7 @@ public class scr_Menu : MonoBehaviour {
                             if (MatchManager.Rev_BanIsCached)
                             {
                                 RevMobManager.Banner_Hide();
-                                RevMobManager.Banner_Realease();
+                                RevMobManager.Banner_Release();
                                 MatchManager.Rev_BanIsCached = false;
                             }
                             SceneManager.LoadScene(2);

@@ -32,7 +32,7 @@ public class scr_Spawner : MonoBehaviour
     /// structs, so ReduceTime and the field writes must act on these fields, never on a local copy,
     /// or the change is lost.
     /// </summary>
-    private TimerManager Time_cloquetas;
+    private TimerManager Time_croquetas;
     private TimerManager Time_obstaculos;
     private TimerManager Time_item;
 
@@ -71,11 +71,11 @@ public class scr_Spawner : MonoBehaviour
         spaceadd_croquetas = Prefab_Croquetas.GetComponent<Renderer>().bounds.size.x;
 
         //=============================================================
-        Time_cloquetas.TimeSpawn = Time.time + Random.Range(3f, 5f);
+        Time_croquetas.TimeSpawn = Time.time + Random.Range(3f, 5f);
         // First treats come after 3–5 s (set above), obstacles after 5–7 s and items after 40–60
         // s. Later gaps are drawn between MinT and MaxT.
-        Time_cloquetas.MinT = 6f;
-        Time_cloquetas.MaxT = 9f;
+        Time_croquetas.MinT = 6f;
+        Time_croquetas.MaxT = 9f;
 
         Time_obstaculos.TimeSpawn = Time.time + Random.Range(5f, 7f);
         Time_obstaculos.MinT = 4.5f;
@@ -108,7 +108,7 @@ public class scr_Spawner : MonoBehaviour
     {
         // Only one group spawns per frame and treats come first, so a due obstacle or item waits
         // at least one frame.
-        if (Time_cloquetas.TimeSpawn <= Time.time)
+        if (Time_croquetas.TimeSpawn <= Time.time)
         {
             // The integer Range excludes the top value, so a row has 3 to 8 treats.
             int cantidad = Random.Range(3, 9);
@@ -147,14 +147,14 @@ public class scr_Spawner : MonoBehaviour
                 }
             }
 
-            scr_croquetas[] Array_cloquetas = new scr_croquetas[cantidad];
+            scr_croquetas[] Array_croquetas = new scr_croquetas[cantidad];
 
             for(int i = 0; i < cantidad; i++)
             {            
 
                 lastObj = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.CROQUETAS, new Vector3( x, Carriles[Carril].position.y, 0f), Quaternion.identity).transform;
                 UpdateLayers(lastObj, Carril, Vector3.one);
-                Array_cloquetas[i] = lastObj.GetComponent<scr_croquetas>();
+                Array_croquetas[i] = lastObj.GetComponent<scr_croquetas>();
 
                 x += spaceadd_croquetas;
             }
@@ -167,21 +167,21 @@ public class scr_Spawner : MonoBehaviour
             {
                 if (_cred_brilli < chance_brilli)
                 {
-                    Array_cloquetas[i].ChangeSprite(scr_croquetas.TipoCroqueta.BRILLI);
+                    Array_croquetas[i].ChangeSprite(scr_croquetas.TipoCroqueta.BRILLI);
                     _cred_brilli++;
                 }
                 else if (_cred_madera < chance_madera)
                 {
-                    Array_cloquetas[i].ChangeSprite(scr_croquetas.TipoCroqueta.MADERA);
+                    Array_croquetas[i].ChangeSprite(scr_croquetas.TipoCroqueta.MADERA);
                     _cred_madera++;
                 }
                 else
                 {
-                    Array_cloquetas[i].ChangeSprite(scr_croquetas.TipoCroqueta.NORMAL);
+                    Array_croquetas[i].ChangeSprite(scr_croquetas.TipoCroqueta.NORMAL);
                 }
             }
 
-            Time_cloquetas.TimeSpawn = Time.time + Random.Range(Time_cloquetas.MinT, Time_cloquetas.MaxT);
+            Time_croquetas.TimeSpawn = Time.time + Random.Range(Time_croquetas.MinT, Time_croquetas.MaxT);
         }
         else if (Time_obstaculos.TimeSpawn <= Time.time)
         {
@@ -254,14 +254,14 @@ public class scr_Spawner : MonoBehaviour
             {
                 float _posYtemp = CalculatePosY(LISTAPOOL.MURO, carrila);
 
-                Transform MuroTexasRangerAction = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(x + AddSpaceX(carrila), _posYtemp), Quaternion.identity).transform;
+                Transform Muro = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(x + AddSpaceX(carrila), _posYtemp), Quaternion.identity).transform;
                 // Walls use 80% height before lane scaling.
-                UpdateLayers(MuroTexasRangerAction, carrila, new Vector3(1f, .8f, 0f));
+                UpdateLayers(Muro, carrila, new Vector3(1f, .8f, 0f));
 
                 _posYtemp = CalculatePosY(LISTAPOOL.MURO, carrilb);
 
-                MuroTexasRangerAction = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(x + AddSpaceX(carrilb), _posYtemp), Quaternion.identity).transform;
-                UpdateLayers(MuroTexasRangerAction, carrilb, new Vector3(1f, .8f, 0f));
+                Muro = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(x + AddSpaceX(carrilb), _posYtemp), Quaternion.identity).transform;
+                UpdateLayers(Muro, carrilb, new Vector3(1f, .8f, 0f));
             }
             else
             {
@@ -272,8 +272,8 @@ public class scr_Spawner : MonoBehaviour
 
                 _posYtemp = CalculatePosY(LISTAPOOL.MURO, carrilb);
 
-                Transform MuroTexasRangerActionn = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(x + AddSpaceX(carrilb), _posYtemp), Quaternion.identity).transform;
-                UpdateLayers(MuroTexasRangerActionn, carrilb, new Vector3(1, .8f, 0f));
+                Transform Muro = Singleton<PoolManager>.Instance.Spawn(LISTAPOOL.MURO, new Vector3(x + AddSpaceX(carrilb), _posYtemp), Quaternion.identity).transform;
+                UpdateLayers(Muro, carrilb, new Vector3(1, .8f, 0f));
             }
 
             Time_obstaculos.TimeSpawn = Time.time + Random.Range(Time_obstaculos.MinT, Time_obstaculos.MaxT);
@@ -370,7 +370,7 @@ public class scr_Spawner : MonoBehaviour
     {
         if (Time_obstaculos.MinT > 1f)
         {
-            Time_cloquetas.ReduceTime(.2f);
+            Time_croquetas.ReduceTime(.2f);
             Time_obstaculos.ReduceTime(.2f);
             Time_item.ReduceTime(.2f);
 
@@ -390,7 +390,7 @@ public class scr_Spawner : MonoBehaviour
         }
         else if (Time_obstaculos.MaxT > 1.4f)
         {
-            Time_cloquetas.MaxT -= .2f;
+            Time_croquetas.MaxT -= .2f;
             Time_obstaculos.MaxT -= .2f;
             Time_item.MaxT -= .2f;
 

@@ -9,7 +9,7 @@ public class scr_crpquegui : MonoBehaviour
     private static Transform transform_;
     private static bool EfectoEnCurso;
 
-    private static Vector3 SacaleNormal;
+    private static Vector3 ScaleNormal;
     private const float rate = 1;
     private static float t;
 
@@ -17,7 +17,7 @@ public class scr_crpquegui : MonoBehaviour
 	void Start ()
     {
         transform_ = transform;
-        SacaleNormal = transform_.localScale;        
+        ScaleNormal = transform_.localScale;        
     }
 
     void Update()
@@ -25,10 +25,10 @@ public class scr_crpquegui : MonoBehaviour
         if (EfectoEnCurso)
         {
             t += Time.deltaTime * rate;
-            // Lerp clamps t, so the scale reaches SacaleNormal exactly within 1 s at rate 1, and
+            // Lerp clamps t, so the scale reaches ScaleNormal exactly within 1 s at rate 1, and
             // the equality check ends the effect.
-            transform_.localScale = Vector3.Lerp(transform_.localScale, SacaleNormal, t);
-            if (transform_.localScale == SacaleNormal)
+            transform_.localScale = Vector3.Lerp(transform_.localScale, ScaleNormal, t);
+            if (transform_.localScale == ScaleNormal)
                 EfectoEnCurso = false;
         }
     }
@@ -38,6 +38,6 @@ public class scr_crpquegui : MonoBehaviour
         t = 0;
         EfectoEnCurso = true;
         // Shrinks the counter to 70% and lets Update grow it back.
-        transform_.localScale = SacaleNormal*.7f;
+        transform_.localScale = ScaleNormal*.7f;
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class scr_mago : MonoBehaviourP2
 {
-    public static scr_mago intance = null;
+    public static scr_mago instance = null;
 
     bool Update_posX = true;
     float posX_destiny;
@@ -26,7 +26,7 @@ public class scr_mago : MonoBehaviourP2
 
     private void Awake()
     {
-        intance = this;
+        instance = this;
         AMath.Scale2Carril(transform, 1, Vector3.one);
         // Requires a child named MagoAtlas512_12. Its shared material is written directly, so
         // every renderer using it shows the glitch, and OnDisable resets it.

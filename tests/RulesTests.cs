@@ -123,7 +123,7 @@ public class CharacterRulesTests : GameTest
         Host.Wait(.1f);
         Assert.Same(o.GetComponent<Collider2D>(), Get<Collider2D>(c, "lastColliderHit"));
         Assert.Equal(hurts ? 2 : 3, Get<int>(c, "HitPoints"));
-        Assert.Equal(hurts ? -7.6f : -8.6f, Get<float>(scr_mago.intance, "posX_destiny"));
+        Assert.Equal(hurts ? -7.6f : -8.6f, Get<float>(scr_mago.instance, "posX_destiny"));
         Assert.Equal(hurts, Output.ToString().Contains("sound: snd_DogHit"));
     }
 
@@ -135,7 +135,7 @@ public class CharacterRulesTests : GameTest
         Host.Wait(.1f);
         Assert.Equal(3, Get<int>(c, "HitPoints"));
         Assert.False(c.enabled);
-        Assert.Equal(-6f, Get<float>(scr_mago.intance, "posX_destiny"));
+        Assert.Equal(-6f, Get<float>(scr_mago.instance, "posX_destiny"));
         Assert.NotNull(Find("Text_Best"));
     }
 
@@ -227,7 +227,7 @@ public class SpawnerRulesTests : GameTest
     {
         Run();
         scr_Spawner s = scr_Spawner.instance;
-        string[] timers = { "Time_cloquetas", "Time_obstaculos", "Time_item" };
+        string[] timers = { "Time_croquetas", "Time_obstaculos", "Time_item" };
         float[] Read()
         {
             float[] v = new float[7];
