@@ -12,7 +12,7 @@ public class PoolRulesTests : GameTest
     static GameObject[] Named(string name) => System.Array.FindAll(Engine.Objects, g => g.name == name);
 
     [Fact]
-    public void Job20_PoolsPreCreateReuseGrowDespawnAndClear()
+    public void PoolsPreCreateReuseGrowDespawnAndClear()
     {
         Run();
         PoolManager pm = Singleton<PoolManager>.Instance;
@@ -319,7 +319,7 @@ public class MoverRulesTests : GameTest
 public class HelperRulesTests : GameTest
 {
     [Fact]
-    public void Job21_MathLayersButtonsMatchAndSingleton()
+    public void MathLayersButtonsMatchAndSingleton()
     {
         Assert.Equal(1, AMath.DirX(0f, 2f));
         Assert.Equal(-1, AMath.DirY(3f, 2f));
