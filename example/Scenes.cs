@@ -1,4 +1,4 @@
-// The scenes, built in code as the engine would load them (see SCENES in the README): the real scripts with
+// The scenes, built in code as the engine would load them: the real scripts with
 // blank placeholder art (sprites of a size, textures, clips and controllers that carry only a name).
 using System.Reflection;
 using UnityEngine;
